@@ -1,0 +1,7 @@
+namespace RenroVia.Common.Models
+{
+    public class PositionModel
+    {
+        public CoordsModel coords { get; set; }
+    }
+}

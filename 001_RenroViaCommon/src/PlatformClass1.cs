@@ -1,0 +1,6 @@
+namespace RenroVia.Common
+{
+    public class PlatformClass1
+    {
+    }
+}
