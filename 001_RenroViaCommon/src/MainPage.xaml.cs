@@ -40,7 +40,7 @@ namespace RenroVia.Common
 
             Behaviors.Add(new StatusBarBehavior
             {
-                StatusBarColor = Color.FromArgb(currentSettings.BackgroundColor),
+                StatusBarColor = Color.FromArgb(currentSettings.StatusBarColor),
                 StatusBarStyle = currentSettings.LightContent ? StatusBarStyle.LightContent : StatusBarStyle.DarkContent 
             });
 

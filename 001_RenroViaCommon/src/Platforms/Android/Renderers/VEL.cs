@@ -5,11 +5,8 @@ using XAButton = Microsoft.Maui.Controls.Button;
 
 
 using System;
-using Android.Content.Res;
 using Android.Webkit;
 using Android;
-using Android.Util;
-using Android.Print;
 using Android.OS;
 using Java.Interop;
 using Android.Views;
