@@ -7,6 +7,7 @@ using Android.OS;
 using Android.Runtime;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Dispatching;
+using Microsoft.Maui.Handlers;
 using Microsoft.Maui.Platform;
 
 namespace Microsoft.Maui
@@ -35,20 +36,30 @@ namespace Microsoft.Maui
     public class MauiAppCompatActivity : Android.App.Activity
     {
         /// <summary>
-        /// Creates the window of the app's page and gives a native view to each control whose
-        /// handler is the app's own (MAUI's own controls have no native view on plain net10.0).
+        /// Creates the window of the app's page, whose handler holds the window's MauiContext, and
+        /// gives a native view to each control whose handler is the app's own (MAUI's own controls
+        /// have no native view on plain net10.0).
         /// </summary>
         protected internal override void OnCreate(Bundle? savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
             var context = new MauiContext(MauiApplication.Current.Services);
             var window = MauiApplication.Current.Application.CreateWindow(new ActivationState(context));
+            var windowHandler = new WindowHandler(this);
+            windowHandler.SetMauiContext(context);
+            window.Handler = windowHandler;
             foreach (var view in ((IVisualTreeElement)window).GetVisualTreeDescendants().OfType<IView>())
             {
                 var handler = context.Handlers.GetHandlerType(view.GetType());
                 if (handler != null && !handler.Assembly.GetName().Name!.StartsWith("Microsoft.Maui"))
                     view.ToHandler(context);
             }
+        }
+
+        // As on Android, the window's platform view is the activity.
+        class WindowHandler(Android.App.Activity activity) : ElementHandler<IWindow, Android.App.Activity>(ElementMapper)
+        {
+            protected override Android.App.Activity CreatePlatformElement() => activity;
         }
     }
 }
