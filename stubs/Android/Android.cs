@@ -23,9 +23,9 @@ namespace Android.App
     public class Activity : Context
     {
         public Intent? Intent { get; set; }
-        protected internal virtual void OnCreate(Android.OS.Bundle? savedInstanceState) { }
+        protected internal virtual void OnCreate(Android.OS.Bundle savedInstanceState) { }
         protected internal virtual void OnStart() { }
-        protected internal virtual void OnNewIntent(Intent? intent) { }
+        protected internal virtual void OnNewIntent(Intent intent) { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults) { }
     }
 

@@ -40,7 +40,7 @@ namespace Microsoft.Maui
         /// gives a native view to each control whose handler is the app's own (MAUI's own controls
         /// have no native view on plain net10.0).
         /// </summary>
-        protected internal override void OnCreate(Bundle? savedInstanceState)
+        protected internal override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
             var context = new MauiContext(MauiApplication.Current.Services);

@@ -49,7 +49,7 @@ namespace Android.Device
             var application = (TApplication)Activator.CreateInstance(typeof(TApplication), IntPtr.Zero, JniHandleOwnership.DoNotTransfer)!;
             application.OnCreate();
             Activity = new TActivity { Intent = (link == null ? null : LinkIntent(typeof(TActivity), link)) ?? new Intent(Intent.ActionMain) };
-            Activity.OnCreate(null);
+            Activity.OnCreate(null!);
             Activity.OnStart();
         }
 
