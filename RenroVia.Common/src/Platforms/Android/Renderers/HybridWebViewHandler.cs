@@ -27,7 +27,7 @@ namespace RenroVia.Common.Platforms.Android.Renderers
             var webView = new global::Android.Webkit.WebView(MauiApplication.Current);
             webView.Settings.JavaScriptEnabled = true;
             webView.SetWebViewClient(new CustomWebViewClient(this, JavascriptFunction));
-            webView.SetWebChromeClient(new MyWebClient());
+            webView.SetWebChromeClient(new CustomWebChromeClient());
             webView.AddJavascriptInterface(new JSBridge(this), "jsBridge");
             return webView;
         }

@@ -24,7 +24,7 @@ using CookiesModel = RenroVia.Common.Models.CookiesWebModel;
 
 namespace RenroVia.Common.Platforms.Android.Renderers
 {
-    public class MyWebClient : WebChromeClient
+    public class CustomWebChromeClient : WebChromeClient
     {
 
         public override void OnGeolocationPermissionsShowPrompt(string origin, GeolocationPermissions.ICallback callback)
