@@ -1,7 +1,5 @@
 using global::Android.Content;
 using RenroVia.Common.CustomRenderer;
-using XView = Microsoft.Maui.Controls.View;
-using XAButton = Microsoft.Maui.Controls.Button;
 
 
 using System;
@@ -20,7 +18,6 @@ using RenroVia.Common.Interfaces;
 using System.Threading.Tasks;
 
 using RenroVia.Common.Custom;
-using CookiesModel = RenroVia.Common.Models.CookiesWebModel;
 
 namespace RenroVia.Common.Platforms.Android.Renderers
 {
@@ -47,12 +44,12 @@ namespace RenroVia.Common.Platforms.Android.Renderers
     public class CustomWebViewClient : WebViewClient
     {
         string _javascript;
-        HybridWebViewHandler viewRenderer;
+        HybridWebViewHandler webViewHandler;
         IFileService _fileService;
         MainPage _mainPage;
-        public CustomWebViewClient(HybridWebViewHandler e, string javascript)
+        public CustomWebViewClient(HybridWebViewHandler handler, string javascript)
         {
-            this.viewRenderer = e;
+            webViewHandler = handler;
             _javascript = javascript;
             _fileService = DependencyService.Get<IFileService>();
             _mainPage = DependencyService.Get<MainPage>();
@@ -71,9 +68,7 @@ namespace RenroVia.Common.Platforms.Android.Renderers
                 };
             if (url.Contains("OrderReceipt.aspx?OrderGuid="))
             {
-                Task<bool> _task = Task.Run(async () => await _fileService.Get(url));
-                _task.Wait();
-                bool result = _task.Result;
+                Task.Run(async () => await _fileService.Get(url)).Wait();
                 return true;
             }
             if (url.StartsWith("tel:") || url.StartsWith("mailto:"))
@@ -86,9 +81,9 @@ namespace RenroVia.Common.Platforms.Android.Renderers
                 Task.Run(async () => await _mainPage.OpenAsync(url)).Wait();
                 return true;
             }
-            if (url.ToString().ToLower().StartsWith("swish:"))
+            if (url.ToLower().StartsWith("swish:"))
             {
-                if (HttpUtility.UrlDecode(url.ToString()).ToLower().Contains("deeplinking=1"))
+                if (HttpUtility.UrlDecode(url).ToLower().Contains("deeplinking=1"))
                 {
                     Task.Run(async () => await Launcher.OpenAsync(url)).Wait();
                     return true;
@@ -113,8 +108,8 @@ namespace RenroVia.Common.Platforms.Android.Renderers
         {
             base.OnPageFinished(view, url);
             view.EvaluateJavascript(_javascript, null);
-            viewRenderer.CheckIfLoggedIn();
-            viewRenderer.GetLoggedInUser();
+            webViewHandler.CheckIfLoggedIn();
+            webViewHandler.GetLoggedInUser();
             List<string> ExcludeList = new List<string>()
             {
                 "#historypage",
@@ -171,21 +166,21 @@ namespace RenroVia.Common.Platforms.Android.Renderers
 
     public class JSBridge : Java.Lang.Object
     {
-        readonly WeakReference<HybridWebViewHandler> hybridWebViewRenderer;
+        readonly WeakReference<HybridWebViewHandler> hybridWebViewHandler;
 
-        internal JSBridge(HybridWebViewHandler hybridRenderer)
+        internal JSBridge(HybridWebViewHandler hybridHandler)
         {
-            hybridWebViewRenderer = new WeakReference<HybridWebViewHandler>(hybridRenderer);
+            hybridWebViewHandler = new WeakReference<HybridWebViewHandler>(hybridHandler);
         }
 
         [JavascriptInterface]
         [Export("invokeAction")]
         public void InvokeAction(string data)
         {
-            HybridWebViewHandler hybridRenderer;
-            if (hybridWebViewRenderer != null && hybridWebViewRenderer.TryGetTarget(out hybridRenderer))
+            HybridWebViewHandler hybridHandler;
+            if (hybridWebViewHandler != null && hybridWebViewHandler.TryGetTarget(out hybridHandler))
             {
-                hybridRenderer.VirtualView.InvokeAction(data);
+                hybridHandler.VirtualView.InvokeAction(data);
             }
         }
     }
