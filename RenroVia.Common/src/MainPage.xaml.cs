@@ -123,7 +123,7 @@ namespace RenroVia.Common
             infoLabel.TextColor = Color.FromArgb(currentSettings.TextColor);
 
             bookingIcon.TextColor = Color.FromArgb(currentSettings.TextColor);
-            historIcon.TextColor = Color.FromArgb(currentSettings.TextColor);
+            historyIcon.TextColor = Color.FromArgb(currentSettings.TextColor);
             profileIcon.TextColor = Color.FromArgb(currentSettings.TextColor);
             loginIcon.TextColor = Color.FromArgb(currentSettings.TextColor);
             infoIcon.TextColor = Color.FromArgb(currentSettings.TextColor);
@@ -132,7 +132,7 @@ namespace RenroVia.Common
             bookingIcon.FontSize = 18;
             bookingLabel.FontSize = 12;
 
-            historIcon.FontSize = 18;
+            historyIcon.FontSize = 18;
             historyLabel.FontSize = 12;
 
             profileIcon.FontSize = 18;
@@ -153,7 +153,7 @@ namespace RenroVia.Common
                 infoIcon.Opacity = 1;
                 loginIcon.Opacity = 1;
                 profileIcon.Opacity = 1;
-                historIcon.Opacity = 1;
+                historyIcon.Opacity = 1;
                 bookingIcon.Opacity = 1;
             }
 
@@ -172,12 +172,12 @@ namespace RenroVia.Common
             }
             else if (label == "history")
             {
-                historIcon.TextColor = Color.FromArgb(currentSettings.SelectedColor);
-                historIcon.FontSize = 18 + 1;
+                historyIcon.TextColor = Color.FromArgb(currentSettings.SelectedColor);
+                historyIcon.FontSize = 18 + 1;
                 historyLabel.FontSize = 12 + 1;
                 if (currentSettings.SelectedColor != "#ff8621")
                 {
-                    historIcon.Opacity = 0.6;
+                    historyIcon.Opacity = 0.6;
                 }
             }
             else if (label == "profile")

@@ -20,7 +20,7 @@ public class AppTests
 {
     static readonly string Site = AppConfiguration.GetUrl();
     static readonly Color Selected = Color.FromArgb(AppConfiguration.GetSelectedColor());
-    static readonly string[] Icons = ["bookingIcon", "historIcon", "loginIcon", "profileIcon", "infoIcon"];
+    static readonly string[] Icons = ["bookingIcon", "historyIcon", "loginIcon", "profileIcon", "infoIcon"];
 
     // Fine location is granted unless asked otherwise, so that no prompt is left open.
     static SharedPage Start(string? link = null, bool granted = true)
@@ -105,8 +105,8 @@ public class AppTests
 
     [Theory]
     [InlineData("#temp", "loginIcon profileIcon")]
-    [InlineData("#historypage", "historIcon")]
-    [InlineData("#orderpage", "historIcon")]
+    [InlineData("#historypage", "historyIcon")]
+    [InlineData("#orderpage", "historyIcon")]
     [InlineData("#loginpage", "loginIcon profileIcon")]
     [InlineData("#readmore", "infoIcon")]
     [InlineData("#historypage#loginpage", "loginIcon profileIcon")] // the title's rule comes last
@@ -132,7 +132,7 @@ public class AppTests
 
         Assert.Equal((Color.FromArgb("#00FF00"), 19d, 0.6), Icon("infoIcon"));
         Assert.Equal(13, page.FindByName<Label>("infoLabel").FontSize);
-        Assert.Equal((Colors.White, 18d, 1d), Icon("historIcon"));
+        Assert.Equal((Colors.White, 18d, 1d), Icon("historyIcon"));
         Assert.Equal(12, page.FindByName<Label>("historyLabel").FontSize);
 
         var app = Start();
