@@ -15,7 +15,7 @@ namespace RenroVia.Common
         private UserData userData = new UserData();
 
         private TaxiAppSettings currentSettings;
-        private bool _isInitialized;
+        private bool _isAwayFromBooking;
 
         public MainPage()
         {
@@ -55,25 +55,25 @@ namespace RenroVia.Common
             await Browser.EvaluateJavaScriptAsync(new EvaluateJavaScriptAsyncRequest("javascript:GoToBookPage()"));
             // The booking tap sets this flag to false while the other menu taps set it to true;
             // GetBrowser returns it as is.
-            _isInitialized = false;
+            _isAwayFromBooking = false;
         }
 
         public async void GoToHistory(object sender, EventArgs e)
         {
             await Browser.EvaluateJavaScriptAsync(new EvaluateJavaScriptAsyncRequest("javascript:GoToHistoryPage()"));
-            _isInitialized = true;
+            _isAwayFromBooking = true;
         }
 
         public async void GoToInfo(object sender, EventArgs e)
         {
             await Browser.EvaluateJavaScriptAsync(new EvaluateJavaScriptAsyncRequest("javascript:GoToReadMorePage()"));
-            _isInitialized = true;
+            _isAwayFromBooking = true;
         }
 
         public async void GoToLogin(object sender, EventArgs e)
         {
             await Browser.EvaluateJavaScriptAsync(new EvaluateJavaScriptAsyncRequest("javascript: GoToLoginPage()"));
-            _isInitialized = true;
+            _isAwayFromBooking = true;
         }
 
         public async void Reload()
@@ -93,7 +93,7 @@ namespace RenroVia.Common
 
         public bool GetBrowser()
         {
-            return _isInitialized; 
+            return _isAwayFromBooking; 
         }
 
         public void RefreshBrowser(string url)
