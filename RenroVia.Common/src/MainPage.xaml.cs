@@ -327,7 +327,7 @@ namespace RenroVia.Common
             {
                 user = JsonConvert.DeserializeObject<UserData>(result);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return;
             }
@@ -363,7 +363,7 @@ namespace RenroVia.Common
 
             if (bool.TryParse(response, out bool value))
             {
-                if (value != null && value)
+                if (value)
                 {
                     return true;
                 }

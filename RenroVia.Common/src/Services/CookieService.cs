@@ -60,9 +60,8 @@ namespace RenroVia.Common.Services
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var s = ex.Message;
                 throw;
             }
             return cookiesList;

@@ -14,12 +14,11 @@ namespace RenroVia.Common.Services
         {
             try
             {
-                var _webClient = new HttpClient();
-                string path = string.Empty;
+                var httpClient = new HttpClient();
                 string fileName = "Kvitto.pdf";
-                Stream receiptStream = await _webClient.GetStreamAsync(url);
+                Stream receiptStream = await httpClient.GetStreamAsync(url);
 
-                path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), fileName);
+                string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), fileName);
 
                 using (var fileStream = new FileStream(path, FileMode.Create, FileAccess.Write))
                 {
@@ -33,7 +32,7 @@ namespace RenroVia.Common.Services
                 }
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
