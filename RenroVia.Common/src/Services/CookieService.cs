@@ -12,16 +12,16 @@ namespace RenroVia.Common.Services
         }
         public async Task<CookiesWebModel> Create(string cookies)
         {
-            CookiesWebModel cookiesList = new CookiesWebModel();
+            CookiesWebModel cookiesModel = new CookiesWebModel();
             try
             {
                 var dictionary = new Dictionary<string, string>();
-                var Split = cookies.Split(';');
-                foreach (var item in Split)
+                var pairs = cookies.Split(';');
+                foreach (var item in pairs)
                 {
-                    var iteration = item.Split('=');
-                    var key = iteration[0].Trim();
-                    var value = iteration.Length > 1 ? iteration[1].Trim() : "";
+                    var keyValue = item.Split('=');
+                    var key = keyValue[0].Trim();
+                    var value = keyValue.Length > 1 ? keyValue[1].Trim() : "";
                     if (!dictionary.ContainsKey(key))
                         dictionary.Add(key, value);
                 }
@@ -31,28 +31,28 @@ namespace RenroVia.Common.Services
                     switch (kvp.Key)
                     {
                         case "contactPhone":
-                            cookiesList.ContactPhone = kvp.Value;
+                            cookiesModel.ContactPhone = kvp.Value;
                             break;
                         case "contactName":
-                            cookiesList.ContactName = kvp.Value;
+                            cookiesModel.ContactName = kvp.Value;
                             break;
                         case "contactEmail":
-                            cookiesList.ContactEmail = kvp.Value;
+                            cookiesModel.ContactEmail = kvp.Value;
                             break;
                         case "LocId":
-                            cookiesList.LocId = kvp.Value;
+                            cookiesModel.LocId = kvp.Value;
                             break;
                         case "GdprCookieConsent":
-                            cookiesList.GdprCookieConsent = kvp.Value;
+                            cookiesModel.GdprCookieConsent = kvp.Value;
                             break;
                         case "CustomTheme":
-                            cookiesList.CustomTheme = kvp.Value;
+                            cookiesModel.CustomTheme = kvp.Value;
                             break;
                         case "Culture":
-                            cookiesList.Culture = kvp.Value;
+                            cookiesModel.Culture = kvp.Value;
                             break;
                         case "LoginCookie":
-                            cookiesList.LoginCookie = kvp.Value;
+                            cookiesModel.LoginCookie = kvp.Value;
                             break;
                         default:
                             break;
@@ -64,7 +64,7 @@ namespace RenroVia.Common.Services
             {
                 throw;
             }
-            return cookiesList;
+            return cookiesModel;
         }
 
         public async Task<bool> Delete(string cookie)
