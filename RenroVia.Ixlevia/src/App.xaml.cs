@@ -18,7 +18,7 @@ public partial class App : Application
         DependencyService.RegisterSingleton<IFileService>(new FileService());
         // All colours, culture and start address come from AppConfiguration; changing the brand
         // means editing that class only.
-        var taxiAppSettings = new TaxiAppSettings() { BackgroundColor = AppConfiguration.GetBackgroundColor(), StatusBarColor= AppConfiguration.GetStatusBarColor(), TextColor= AppConfiguration.GetTextColor(),LightContent = AppConfiguration.GetLightContent(),Culture = AppConfiguration.GetcultureInfo(),WebSite = AppConfiguration.GetUrl() ,SelectedColor= AppConfiguration.GetSelectedColor() };
+        var taxiAppSettings = new TaxiAppSettings() { BackgroundColor = AppConfiguration.GetBackgroundColor(), StatusBarColor= AppConfiguration.GetStatusBarColor(), TextColor= AppConfiguration.GetTextColor(),LightContent = AppConfiguration.GetLightContent(),Culture = AppConfiguration.GetCultureInfo(),WebSite = AppConfiguration.GetUrl() ,SelectedColor= AppConfiguration.GetSelectedColor() };
         MainPage = new RenroVia.Common.MainPage(taxiAppSettings); 
         // Registered after MainPage is assigned so MainActivity can reach the same page instance
         // through DependencyService.

@@ -28,7 +28,7 @@ public class ServiceTests
         try
         {
             CultureInfo.CurrentCulture = new CultureInfo("en-GB");
-            Assert.Equal("en-US", AppConfiguration.GetcultureInfo());
+            Assert.Equal("en-US", AppConfiguration.GetCultureInfo());
             CultureInfo.CurrentCulture = new CultureInfo("sv-SE");
             Assert.Equal("https://book.ridereserve.example/?taxiCompanyKey=YOUR-TAXI-COMPANY-KEY&mode=XANDROID&LocCode=sv-SE", AppConfiguration.GetUrl());
             Assert.Equal("https://utv.book.ridereserve.example/?mode=XANDROID&LocCode=sv-SE", AppConfiguration.GetTestUrl());

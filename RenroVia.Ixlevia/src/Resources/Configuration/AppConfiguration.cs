@@ -17,11 +17,11 @@ public static class AppConfiguration
     public static string GetTestUrl()
     {
         // Unlike GetUrl, this address carries no taxiCompanyKey.
-        return $"https://utv.book.ridereserve.example/?mode=XANDROID&LocCode=" + GetcultureInfo();
+        return $"https://utv.book.ridereserve.example/?mode=XANDROID&LocCode=" + GetCultureInfo();
     }
     public static string GetUrl()
     {
-        return $"https://book.ridereserve.example/?taxiCompanyKey={TaxiCompanyKey}&mode=XANDROID&LocCode=" + GetcultureInfo();
+        return $"https://book.ridereserve.example/?taxiCompanyKey={TaxiCompanyKey}&mode=XANDROID&LocCode=" + GetCultureInfo();
     }
 
     /// <summary>
@@ -29,7 +29,7 @@ public static class AppConfiguration
     /// "sv-SE" pass through unchanged. The invariant culture has an empty name, which is returned
     /// as is.
     /// </summary>
-    public static string GetcultureInfo()
+    public static string GetCultureInfo()
     {
         var culture = CultureInfo.CurrentCulture.Name;
         if (culture.StartsWith("en-"))
