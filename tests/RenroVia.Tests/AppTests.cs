@@ -15,7 +15,7 @@ using SharedPage = RenroVia.Common.MainPage;
 
 namespace RenroVia.Tests;
 
-/// <summary>The jobs of the app, started on the device stand-in as stubs/AndroidHost starts it.</summary>
+/// <summary>What the app does, started on the device stand-in as stubs/AndroidHost starts it.</summary>
 public class AppTests
 {
     static readonly string Site = AppConfiguration.GetUrl();
