@@ -13,10 +13,10 @@ public class ServiceTests
     public async Task CreateParsesTheKnownCookiesAndKeepsTheFirstOfARepeatedKey()
     {
         var cookies = await new CookieService().Create(
-            "contactPhone=0701; contactName=Anna; contactEmail=a@b.se; LoginCookie=abc; LocId=7; " +
+            "contactPhone=0701; contactName=Anna; contactEmail=a@b.se; LoginCookie=YWJjZA==; LocId=7; " +
             "GdprCookieConsent=yes; CustomTheme; Culture=sv-SE; unknown=1; contactName=Bo");
 
-        Assert.Equal(["0701", "Anna", "a@b.se", "abc", "7", "yes", "", "sv-SE"],
+        Assert.Equal(["0701", "Anna", "a@b.se", "YWJjZA==", "7", "yes", "", "sv-SE"],
             [cookies.ContactPhone, cookies.ContactName, cookies.ContactEmail, cookies.LoginCookie, cookies.LocId,
              cookies.GdprCookieConsent, cookies.CustomTheme, cookies.Culture]);
     }

@@ -19,7 +19,7 @@ namespace RenroVia.Common.Services
                 var pairs = cookies.Split(';');
                 foreach (var item in pairs)
                 {
-                    var keyValue = item.Split('=');
+                    var keyValue = item.Split('=', 2);
                     var key = keyValue[0].Trim();
                     var value = keyValue.Length > 1 ? keyValue[1].Trim() : "";
                     if (!dictionary.ContainsKey(key))
