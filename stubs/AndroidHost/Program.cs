@@ -24,6 +24,9 @@ while (Console.ReadLine() is { } line)
     }
     PrintTabBar();
 }
+// The app runs on after the last event, as on a phone: work that it started in the background,
+// such as a receipt download, gets a moment to end.
+Thread.Sleep(1000);
 
 // Each visible tab: its label's text and colour, then its icon's colour, size and opacity.
 static void PrintTabBar()

@@ -209,15 +209,22 @@ public class AppTests
         using var server = new HttpListener();
         server.Prefixes.Add($"http://127.0.0.1:{port}/");
         server.Start();
+        var tapped = new TaskCompletionSource();
         server.GetContextAsync().ContinueWith(request =>
         {
+            tapped.Task.Wait(5000);
             request.Result.Response.OutputStream.Write("%PDF-1.4"u8);
             request.Result.Response.Close();
         });
 
+        // The receipt downloads while the tap returns at once: the server answers only after it.
+        Assert.Empty(LogAfter(() => Phone.Go($"http://127.0.0.1:{port}/OrderReceipt.aspx?OrderGuid=1")));
+        tapped.SetResult();
+        SpinWait.SpinUntil(() => Phone.Log.Count > 0, 5000);
+        Assert.Equal(["launcher: open file Kvitto.pdf, 8 bytes"], Phone.Log);
+
         foreach (var (url, opened) in new[]
         {
-            ($"http://127.0.0.1:{port}/OrderReceipt.aspx?OrderGuid=1", "file Kvitto.pdf, 8 bytes"),
             ("tel:0701234567", "tel:0701234567"), ("mailto:a@b.se", "mailto:a@b.se"),
             ("bankid:///?autostarttoken=1", "bankid:///?autostarttoken=1"), ("swish://pay?token=1", null),
             ("swish://pay?token=1&deeplinking=1", "swish://pay?token=1&deeplinking=1"),
@@ -225,7 +232,7 @@ public class AppTests
         })
             Assert.Equal(opened == null ? [] : [$"launcher: open {opened}"], LogAfter(() => Phone.Go(url)));
 
-        Assert.Equal(2, LogAfter(() => Phone.Go(Site + "#x")).Count(line => line == $"web view: load {Site}#x"));
+        Assert.Equal(1, LogAfter(() => Phone.Go(Site + "#x")).Count(line => line == $"web view: load {Site}#x"));
     }
 
     [Fact]

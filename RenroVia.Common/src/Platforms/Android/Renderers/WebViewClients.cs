@@ -68,7 +68,7 @@ namespace RenroVia.Common.Platforms.Android.Renderers
                 };
             if (url.Contains("OrderReceipt.aspx?OrderGuid="))
             {
-                Task.Run(async () => await _fileService.Get(url)).Wait();
+                Task.Run(async () => await _fileService.Get(url));
                 return true;
             }
             if (url.StartsWith("tel:") || url.StartsWith("mailto:"))
@@ -101,7 +101,7 @@ namespace RenroVia.Common.Platforms.Android.Renderers
                 return true;
             }
             view.LoadUrl(url);
-            return false;
+            return true;
         }
 
         public override void OnPageFinished(global::Android.Webkit.WebView view, string url)
