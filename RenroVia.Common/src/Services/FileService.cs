@@ -14,9 +14,9 @@ namespace RenroVia.Common.Services
         {
             try
             {
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 string fileName = "Kvitto.pdf";
-                Stream receiptStream = await httpClient.GetStreamAsync(url);
+                using Stream receiptStream = await httpClient.GetStreamAsync(url);
 
                 string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), fileName);
 
@@ -24,9 +24,9 @@ namespace RenroVia.Common.Services
                 {
                     await receiptStream.CopyToAsync(fileStream);
                 }
-                await Launcher.OpenAsync(new OpenFileRequest { File = new ReadOnlyFile(path) });
+                bool opened = await Launcher.OpenAsync(new OpenFileRequest { File = new ReadOnlyFile(path) });
 
-                if (File.Exists(path))
+                if (!opened && File.Exists(path))
                 {
                     File.Delete(path);
                 }
